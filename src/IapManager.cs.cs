@@ -1,4 +1,3 @@
-using Percent.Event;
 using UnityEngine;
 using System.Collections;
 using NorvelixLibrary;

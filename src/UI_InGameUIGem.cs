@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using NorvelixLibrary.EnumList;
 using UnityEngine.UI;
-using Facebook.Unity;
 using Keiwando.BigInteger;
 
 /// <summary>

@@ -1,0 +1,1 @@
+public enum GameState { GENERAL, GAME, EDIT, RIVER }

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class J_LocalizationItem
+{
+    public string key;
+    public string value;
+}

@@ -1,0 +1,1 @@
+public enum LiveType { ANIMAL, FISH, SPECIAL, EGG, NONE }

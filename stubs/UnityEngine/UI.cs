@@ -1,0 +1,45 @@
+// Stand-in for Unity's UnityEngine.UI: Graphic, Text, Image, Selectable, Button.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public Text() { color = new Color(0.19607843f, 0.19607843f, 0.19607843f); }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        float fill = 1f;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+        public virtual bool IsInteractable() => interactable;
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) onClick.Invoke();
+        }
+    }
+}
