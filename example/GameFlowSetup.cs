@@ -15,10 +15,6 @@ public static class GameFlowSetup
 
     public static O_GameFlow Build(Camera mainCamera)
     {
-        if (mainCamera.GetComponent<O_MainCamera>() == null)
-        {
-            mainCamera.gameObject.AddComponent<O_MainCamera>();
-        }
         M_DataManager tmpData = M_DataManager.Instance;
         blankSprite = new Sprite("blank");
 

@@ -98,6 +98,10 @@ public static class Scene
             tmpBuff.createIndex = i;
             tmpBuff.createButton = tmpCreate;
             tmpBuff.elementListButton = OnSelf(tmpBuff, tmpBuff.ClickStart);
+            // The cooldown cover holds the time left.
+            tmpBuff.elementListImage = Img(tmpBuff.transform, "elementListImage");
+            tmpBuff.timeHourText = Txt(tmpBuff.elementListImage.transform, "timeHourText");
+            tmpBuff.timeMinuteText = Txt(tmpBuff.elementListImage.transform, "timeMinuteText");
             Wiring.Fill(tmpBuff);
         }
 

@@ -122,7 +122,6 @@ public class UI_InGameUIManager : MonoBehaviour
     {
         M_SoundManager.Instance.click.Play();
         M_EventManager.Instance.PostNotification(EVENT_TYPE.GAIN_GEM_UI, this, VarList.afterAdsRewardGem);
-        M_EventManager.Instance.PostNotification(EVENT_TYPE.SHOW_GET_REWARD, this, false);
         M_EventManager.Instance.PostNotification(EVENT_TYPE.START_GAIN_GEM_COOLTIME, this);
     }
 }

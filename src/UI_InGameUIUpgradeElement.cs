@@ -55,7 +55,7 @@ public class UI_InGameUIUpgradeElement : P_InGameUpgradeTapElement
 
         if (liveType == LiveType.SPECIAL)
         {
-            M_EventManager.Instance.PostNotification(EVENT_TYPE.GAIN_GEM_UI, this, -(float)VarList.GetUpgradeRequireGem(liveType, liveIndex, dataManager.dbUser.nowLiveLevel[liveType][liveIndex]));
+            M_EventManager.Instance.PostNotification(EVENT_TYPE.GAIN_GEM_UI, this, -VarList.GetUpgradeRequireGem(liveType, liveIndex, dataManager.dbUser.nowLiveLevel[liveType][liveIndex]));
         }
         else
         {
