@@ -17,9 +17,10 @@ public static class GameHost
     const float frameTime = 1f / 30f;
     static bool isPlaying;
 
-    public static void Start()
+    /// <summary>clockStart: the clock at the start (tests use it to start again later).</summary>
+    public static void Start(DateTime? clockStart = null)
     {
-        EngineHost.StartPlay();
+        EngineHost.StartPlay(clockStart);
         Scene.BuildManagers();
         EngineHost.Step(frameTime);
         Scene.BuildInGame();
@@ -146,9 +147,10 @@ public static class GameHost
             tmpAll.Add(g);
             if (IsShown(g)) tmpShown.Add(g);
         }
-        List<GameObject> tmpList = tmpShown.Count > 0 ? tmpShown : tmpAll;
-        if (tmpList.Count == 1) return tmpList[0];
-        output.WriteLine(tmpList.Count == 0 ? "no object " + name : name + " is not unique; give its path");
+        // None shown: any of them, so the caller can say it is hidden.
+        if (tmpShown.Count == 0 && tmpAll.Count > 0) return tmpAll[0];
+        if (tmpShown.Count == 1) return tmpShown[0];
+        output.WriteLine(tmpShown.Count == 0 ? "no object " + name : name + " is not unique; give its path");
         return null;
     }
 

@@ -254,11 +254,11 @@ public class UI_InGameCreateButton : MonoBehaviour
     {
         // Stored as a reciprocal so each frame multiplies instead of divides; a zero period from
         // VarList would give infinity and fill at once.
-        autoMergeGaugeFillSecondsDivide = 1 / VarList.GetAutoMerge();
+        autoMergeGaugeFillSecondsDivide = 1f / VarList.GetAutoMerge();
     }
     private void OnSetAutoCreateSpeed()
     {
-        autoCreateGaugeFillSecondsDivide = 1 / VarList.GetAutoCreate();
+        autoCreateGaugeFillSecondsDivide = 1f / VarList.GetAutoCreate();
     }
     private void OnCheckCreateLiveButton()
     {
@@ -421,8 +421,8 @@ public class UI_InGameCreateButton : MonoBehaviour
 
         // The colour is captured here because ImpossibleCreateCor restores it after flashing red.
         firstTextColor = createButtonText.color;
-        autoCreateGaugeFillSecondsDivide = 1 / VarList.GetAutoCreate();
-        autoMergeGaugeFillSecondsDivide = 1 / VarList.GetAutoMerge();
+        autoCreateGaugeFillSecondsDivide = 1f / VarList.GetAutoCreate();
+        autoMergeGaugeFillSecondsDivide = 1f / VarList.GetAutoMerge();
         // This runs after SetCreateAnimalOnce, which may already have started FillGauge; that
         // coroutine reads the speed each frame, so the late assignment still takes effect.
         OnSetGaugeSpeed();
