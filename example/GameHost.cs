@@ -76,6 +76,8 @@ public static class GameHost
 
     static void Click(string name, TextWriter output)
     {
+        // A player presses what a frame has drawn: what just opened has started (rows set their buttons).
+        EngineHost.Step(frameTime);
         GameObject g = Find(name, output);
         if (g == null) return;
         if (!IsShown(g))

@@ -112,8 +112,7 @@ public static class Scene
 
         GameObject tmpEditPanel = BuildEditPanel(cv, tmpFlow);
         Button tmpEditButton = Btn(cv, "EditButton", () => { tmpFlow.ClickEditMode(); tmpEditPanel.SetActive(true); });
-        UI_ObjectNewControl tmpObjectNew = Wiring.Fill(tmpEditButton.gameObject.AddComponent<UI_ObjectNewControl>());
-        tmpObjectNew.newObject.SetActive(false);
+        tmpEditButton.gameObject.AddComponent<UI_ObjectNewControl>().newObject = NewMarker(tmpEditButton);
         Btn(cv, "ObjectActiveModeButton", tmpFlow.ClickObjectActiveMode);
 
         BuildBottomBar(cv, tmpData);
@@ -130,6 +129,8 @@ public static class Scene
 
         UI_InGameUIEggElement tmpEgg = Add<UI_InGameUIEggElement>(cv, "EggPanel");
         tmpEgg.eggElementHatchButton = Btn(tmpEgg.transform, "HatchButton", tmpEgg.ClickHatch).gameObject;
+        // Its onClick also closes the panel: the nest it shows is empty after the hatch.
+        tmpEgg.eggElementHatchButton.GetComponent<Button>().onClick.AddListener(() => tmpEgg.gameObject.SetActive(false));
         Wiring.Fill(tmpEgg);
         CloseButton(tmpEgg.gameObject);
         tmpUi.eggPanel = tmpEgg;
@@ -251,6 +252,8 @@ public static class Scene
             UI_InGameUIBottomTapButton tmpButton = (UI_InGameUIBottomTapButton)x;
             UI_InGameUISwapImageButtonPress tmpSwap = Add<UI_InGameUISwapImageButtonPress>(tmpButton.transform, "icon");
             tmpSwap.image = tmpSwap.gameObject.AddComponent<Image>();
+            // Distinct art for the selected look, so the swap can be told apart.
+            tmpSwap.pressSprite = tmpButton.activeSprite = new Sprite("pressed");
             Wiring.Fill(tmpSwap);
             tmpButton.pressDownObject = new[] { tmpSwap };
             Wiring.Fill(tmpButton);
@@ -277,7 +280,7 @@ public static class Scene
             tmpParent.elementTreeSprite = Wiring.Blank;
             tmpParent.elementPrefab = tmpUpgradeElement;
         }
-        Wiring.Fill(tmpUpgradePanels[2].AddComponent<UI_SpecialEmptyActiveControl>());
+        tmpUpgradePanels[2].AddComponent<UI_SpecialEmptyActiveControl>().emptyObject = Txt(tmpUpgradePanels[2].transform, "EmptyNotice", "No special creature yet: hatch one from an egg").gameObject;
 
         // The seven home-tree upgrades; the river's two show once the river is unlocked.
         Type[] tmpTreeTypes = { typeof(UI_InGameUIHomeTreeMaxAnimalCount), typeof(UI_InGameUIHomeTreeMaxCreateCount), typeof(UI_InGameUIHomeTreeGaugeSpeedCount),
@@ -382,6 +385,7 @@ public static class Scene
     static GameObject NewMarker(Transform tmpOwner)
     {
         GameObject tmpNew = Img(tmpOwner, "new").gameObject;
+        Txt(tmpNew.transform, "label", "new");
         tmpNew.SetActive(false);
         return tmpNew;
     }

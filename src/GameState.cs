@@ -1,1 +1,2 @@
-public enum GameState { GENERAL, GAME, EDIT, RIVER }
+// The touch panel calls the play state GENERAL, P_Object calls it GAME: one state, two names.
+public enum GameState { GENERAL, GAME = GENERAL, EDIT, RIVER }

@@ -347,6 +347,7 @@ public class UI_InGameCreateButton : MonoBehaviour
                 sum = maxCreateAnimalOnce;
             }
             nowCreateAnimalOnce = sum;
+            M_DataManager.Instance.OnUpdateNowCreateAnimalOnce(nowCreateAnimalOnce);
         }
 
         UpdateCreateButtonText();

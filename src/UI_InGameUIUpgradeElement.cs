@@ -71,6 +71,7 @@ public class UI_InGameUIUpgradeElement : P_InGameUpgradeTapElement
 
         // Refreshes the labels so the price and output shown match the new level.
         UpdateInfo();
+        ButtonCoinActiveControl();
     }
     public override void UpdateInfo()
     {

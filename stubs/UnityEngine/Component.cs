@@ -31,7 +31,13 @@ namespace UnityEngine
         internal int createdFrame;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
+        // As Unity's: a routine that ends in its first step gives no handle (null).
         public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            Coroutine c = Begin(routine);
+            return c != null && c.done ? null : c;
+        }
+        internal Coroutine Begin(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
             {
@@ -104,7 +110,7 @@ namespace UnityEngine
             if (waitFor is WaitForSeconds w) resumeAt = EngineHost.time + w.seconds;
             else if (waitFor is IEnumerator e && waitFor is not CustomYieldInstruction)
             {
-                var child = owner.StartCoroutine(e);
+                var child = owner.Begin(e);
                 waitFor = child;
                 if (child == null) return;
                 if (child.done) Run(); else child.parent = this;
