@@ -240,7 +240,7 @@ public static class GameHost
         {
             foreach (Text t in r.GetComponentsInChildren<Text>())
             {
-                if (t.enabled && IsShown(t.gameObject)) output.WriteLine(Path(t.transform) + ": " + t.text);
+                if (t.enabled && t.color.a > 0f && IsShown(t.gameObject)) output.WriteLine(Path(t.transform) + ": " + t.text);
             }
         }
         if (name != null) return;

@@ -295,9 +295,11 @@ public static class Scene
         }
         UI_UnlockRiverLevelPanel tmpRiver = Add<UI_UnlockRiverLevelPanel>(tmpPanels[1].transform, "RiverUnlock");
         tmpRiver.activeObject = new[] { tmpRows[5].gameObject, tmpRows[6].gameObject };
-        tmpRiver.inactiveObject = new[] { Txt(tmpRiver.transform, "RiverLocked", "River opens at home tree level " + VarList.riverUnlockLevel).gameObject };
-        tmpRiver.images = new[] { tmpRows[5].elementListImage, tmpRows[6].elementListImage };
-        tmpRiver.texts = new[] { tmpRows[5].elementListLevelText, tmpRows[6].elementListLevelText };
+        // The river's picture and title stay in view: white when open, gray while locked, unseen before the first quiz.
+        Text tmpRiverLocked = Txt(tmpRiver.transform, "RiverLocked", "River opens at home tree level " + VarList.riverUnlockLevel);
+        tmpRiver.inactiveObject = new[] { tmpRiverLocked.gameObject };
+        tmpRiver.images = new[] { tmpRiver.gameObject.AddComponent<Image>() };
+        tmpRiver.texts = new[] { Txt(tmpRiver.transform, "RiverTitle", "River"), tmpRiverLocked };
 
         // The shop: decorations per object type, the packages and the gem shop.
         P_TapParent tmpShopTabs = tmpPanels[2].AddComponent<P_TapParent>();
