@@ -21,7 +21,9 @@ public class StartTests
         Assert.NotEqual("0", tmpCoin);
         Assert.NotEqual("", tmpBoard);
 
-        using Play tmpSecond = tmpPlay.Restart();
+        // A second run on the same save, as the example starts it: its clock goes on from the first.
+        tmpPlay.Dispose();
+        using Play tmpSecond = new Play(tmpPlay.dataPath);
         Assert.Equal(tmpCoin, tmpSecond.Text("Canvas/Coin/coinText"));
         Assert.Equal("0", tmpSecond.Text("Canvas/Gem/gemText"));
         Assert.Equal(tmpCharges, tmpSecond.Text("Canvas/CreateButton/createButtonText"));

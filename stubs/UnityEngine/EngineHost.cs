@@ -46,7 +46,16 @@ namespace UnityEngine
             frame = 0; time = 0; deltaTime = 0; pausedTime = 0;
             mousePosition = Vector3.zero; mouseHeld = mouseWasHeld = mouseWanted = false;
             EngineHost.clockStart = clockStart ?? DateTime.Now;
+            // The frames run ahead of the wall clock, so the clock starts no earlier than where the
+            // last play on this save stopped: as on a device, it never runs back.
+            if (clockStart == null && System.IO.File.Exists(ClockFile))
+            {
+                DateTime tmpLast = DateTime.FromBinary(long.Parse(System.IO.File.ReadAllText(ClockFile)));
+                if (tmpLast > EngineHost.clockStart) EngineHost.clockStart = tmpLast;
+            }
         }
+
+        static string ClockFile => System.IO.Path.Combine(Application.persistentDataPath, "clock.txt");
 
         /// <summary>One frame: Start for components not yet started, Update, coroutines, then pending Destroys.</summary>
         public static void Step(float deltaTime)
@@ -92,6 +101,8 @@ namespace UnityEngine
         public static void StopPlay()
         {
             SendAll("OnApplicationQuit");
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+            System.IO.File.WriteAllText(ClockFile, Now.ToBinary().ToString());
             FlushDestroy();
             foreach (var g in objects.ToArray()) if (!g.destroyed && g.transform.parentValue == null) DestroyNow(g);
             objects.Clear(); components.Clear(); pendingDestroy.Clear();
