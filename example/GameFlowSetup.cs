@@ -11,12 +11,10 @@ public static class GameFlowSetup
 {
     // The decorations that are nests.
     static readonly int[] nestObjectIndex = { 25, 26, 27, 28 };
-    static Sprite blankSprite;
 
-    public static O_GameFlow Build(Camera mainCamera)
+    public static O_GameFlow Build()
     {
         M_DataManager tmpData = M_DataManager.Instance;
-        blankSprite = new Sprite("blank");
 
         GameObject tmpRoot = new GameObject("GameFlow");
         tmpRoot.SetActive(false);
@@ -67,24 +65,18 @@ public static class GameFlowSetup
         }
 
         tmpFlow.followIconPrefab = Prefab("FollowIcon");
-        tmpFlow.followIconPrefab.AddComponent<SpriteRenderer>().sprite = blankSprite;
+        tmpFlow.followIconPrefab.AddComponent<SpriteRenderer>().sprite = Wiring.Blank;
         tmpFlow.followIconPrefab.AddComponent<O_FollowIcon>();
 
         tmpRoot.SetActive(true);
         return tmpFlow;
     }
 
-    static GameObject Prefab(string tmpName)
-    {
-        GameObject tmpGo = new GameObject(tmpName);
-        tmpGo.SetActive(false);
-        return tmpGo;
-    }
+    static GameObject Prefab(string tmpName) => Scene.Inactive(tmpName, false);
 
     static GameObject Child(GameObject tmpParent, string tmpName, Vector3 tmpLocalPos)
     {
-        GameObject tmpGo = new GameObject(tmpName);
-        tmpGo.transform.SetParent(tmpParent.transform, false);
+        GameObject tmpGo = Wiring.Child(tmpParent.transform, tmpName);
         tmpGo.transform.localPosition = tmpLocalPos;
         return tmpGo;
     }
@@ -92,7 +84,7 @@ public static class GameFlowSetup
     static SpriteRenderer RendererChild(GameObject tmpParent, string tmpName)
     {
         SpriteRenderer tmpRenderer = Child(tmpParent, tmpName, Vector3.zero).AddComponent<SpriteRenderer>();
-        tmpRenderer.sprite = blankSprite;
+        tmpRenderer.sprite = Wiring.Blank;
         return tmpRenderer;
     }
 

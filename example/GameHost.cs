@@ -85,26 +85,16 @@ public static class GameHost
             output.WriteLine("refused: " + name + " is hidden");
             return;
         }
-        Button b = g.GetComponent<Button>();
-        if (b != null)
-        {
-            if (!b.enabled || !b.interactable)
-            {
-                output.WriteLine("refused: " + name + " is not interactable");
-                return;
-            }
-            b.OnPointerClick(new PointerEventData(null));
-            return;
-        }
+        // A Button or a tab (P_TapButton).
         IPointerClickHandler h = g.GetComponent<IPointerClickHandler>();
         if (h == null)
         {
             output.WriteLine("refused: " + name + " is not a button");
             return;
         }
-        if (h is Behaviour x && !x.enabled)
+        if ((h is Behaviour x && !x.enabled) || (h is Selectable s && !s.interactable))
         {
-            output.WriteLine("refused: " + name + " is disabled");
+            output.WriteLine("refused: " + name + " is not interactable");
             return;
         }
         h.OnPointerClick(new PointerEventData(null));

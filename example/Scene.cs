@@ -48,7 +48,7 @@ public static class Scene
         LeanCameraMove tmpLean = tmpCameraGo.AddComponent<LeanCameraMove>();
         tmpCameraGo.SetActive(true);
 
-        O_GameFlow tmpFlow = GameFlowSetup.Build(MainCamera);
+        O_GameFlow tmpFlow = GameFlowSetup.Build();
         BuildWorldExtras(tmpFlow, tmpData);
 
         // The loading screen has its own canvas, shown only while loading.
@@ -405,7 +405,7 @@ public static class Scene
         tmpGo.SetActive(true);
     }
 
-    static GameObject Inactive(string tmpName, bool tmpIsUi)
+    public static GameObject Inactive(string tmpName, bool tmpIsUi)
     {
         GameObject tmpGo = tmpIsUi ? new GameObject(tmpName, typeof(RectTransform)) : new GameObject(tmpName);
         tmpGo.SetActive(false);
@@ -427,14 +427,7 @@ public static class Scene
         return tmp;
     }
 
-    static Button Btn(Transform tmpParent, string tmpName, UnityAction tmpAction)
-    {
-        Image tmpImage = Img(tmpParent, tmpName);
-        Button tmpButton = tmpImage.gameObject.AddComponent<Button>();
-        tmpButton.targetGraphic = tmpImage;
-        tmpButton.onClick.AddListener(tmpAction);
-        return tmpButton;
-    }
+    static Button Btn(Transform tmpParent, string tmpName, UnityAction tmpAction) => OnSelf(Img(tmpParent, tmpName), tmpAction);
 
     /// <summary>The component's own object becomes the button.</summary>
     static Button OnSelf(Component tmpOwner, UnityAction tmpAction)

@@ -67,8 +67,7 @@ public class M_EventManager : MonoBehaviour
         OnEvent[] tmpListeners = tmpList.ToArray();
         for (int i = 0; i < tmpListeners.Length; i++)
         {
-            Object tmpOwner = tmpListeners[i].Target as Object;
-            if (tmpListeners[i].Target is Object && tmpOwner == null)
+            if (tmpListeners[i].Target is Object tmpOwner && tmpOwner == null)
             {
                 continue;
             }

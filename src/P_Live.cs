@@ -87,13 +87,13 @@ public class P_Live : P_Thing {
 		M_EventManager.Instance.PostNotification(EVENT_TYPE.REMOVE_MERGE_MANAGER, this, this);
 		isInitComplete = false;
 
+		HideFollowIcon();
+	}
+
+	void HideFollowIcon() {
 		if (followIcon != null) {
 			followIcon.gameObject.SetActive(false);
 			followIcon = null;
-		}
-		if (emotionBubble != null) {
-			emotionBubble.gameObject.SetActive(false);
-			emotionBubble = null;
 		}
 	}
 
@@ -158,9 +158,8 @@ public class P_Live : P_Thing {
 
 		if (isNowHappyTime && followIcon == null) {
 			M_EventManager.Instance.PostNotification(EVENT_TYPE.CREATE_FOLLOW_ICON, this, emotionPivot);
-		} else if (isNowHappyTime == false && followIcon != null) {
-			followIcon.gameObject.SetActive(false);
-			followIcon = null;
+		} else if (isNowHappyTime == false) {
+			HideFollowIcon();
 		}
 
 		if (moveTimer < moveTime) {
@@ -258,10 +257,7 @@ public class P_Live : P_Thing {
 	}
 
 	public virtual void TouchDown() {
-		if (followIcon != null) {
-			followIcon.gameObject.SetActive(false);
-			followIcon = null;
-		}
+		HideFollowIcon();
 		isNowHappyTime = false;
 
 		rigidColl.isTrigger = true;

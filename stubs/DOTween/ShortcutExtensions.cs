@@ -17,12 +17,8 @@ namespace DG.Tweening
             return new Tween(target, duration, () => { float a0 = target.color.a; return t => target.color = A(target.color, L(a0, endValue, t)); });
         }
 
-        public static Tween DOFade(this Image target, float endValue, float duration)
-        {
-            return new Tween(target, duration, () => { float a0 = target.color.a; return t => target.color = A(target.color, L(a0, endValue, t)); });
-        }
-
-        public static Tween DOFade(this Text target, float endValue, float duration)
+        // Images and texts.
+        public static Tween DOFade(this Graphic target, float endValue, float duration)
         {
             return new Tween(target, duration, () => { float a0 = target.color.a; return t => target.color = A(target.color, L(a0, endValue, t)); });
         }

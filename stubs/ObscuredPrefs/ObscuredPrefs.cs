@@ -18,14 +18,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
 
         // The cache is re-read when the data folder changes or after a play-stop.
-        static string FilePath()
-        {
-            return Path.Combine(Application.persistentDataPath, "prefs.json");
-        }
-
         static Dictionary<string, string> Prefs()
         {
-            string tmpPath = FilePath();
+            string tmpPath = Path.Combine(Application.persistentDataPath, "prefs.json");
             if (prefs == null || tmpPath != loadedPath)
             {
                 loadedPath = tmpPath;

@@ -50,7 +50,6 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; coroutines.Remove(routine); } }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.routine == routine) StopCoroutine(c); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) StopCoroutine(c); }
     }
 
@@ -60,14 +59,6 @@ namespace UnityEngine
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     // A running coroutine; EngineHost.Step resumes it once a frame when what it waits for is over.
@@ -88,7 +79,6 @@ namespace UnityEngine
             if (done || lastFrame == EngineHost.frame) return;
             if (waitFor is WaitForSeconds && EngineHost.time + 1e-6 < resumeAt) return;
             if (waitFor is Coroutine c && !c.done) return;
-            if (waitFor is CustomYieldInstruction y && y.keepWaiting) return;
             Run();
         }
 
@@ -108,7 +98,7 @@ namespace UnityEngine
             }
             waitFor = routine.Current;
             if (waitFor is WaitForSeconds w) resumeAt = EngineHost.time + w.seconds;
-            else if (waitFor is IEnumerator e && waitFor is not CustomYieldInstruction)
+            else if (waitFor is IEnumerator e)
             {
                 var child = owner.Begin(e);
                 waitFor = child;

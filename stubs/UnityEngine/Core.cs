@@ -28,15 +28,9 @@ namespace UnityEngine
         public static int height => 2208;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { English = 10, Korean = 23 }
 
     public static class Application
     {
@@ -44,16 +38,8 @@ namespace UnityEngine
         public static string identifier => "com.example.game";
         public static string persistentDataPath => Environment.GetEnvironmentVariable("GAME_DATA_PATH") is string p && p != ""
             ? p : Path.Combine(Directory.GetCurrentDirectory(), "save");
-        // The language of the current UI culture; English when the culture names none (invariant).
-        public static SystemLanguage systemLanguage
-        {
-            get
-            {
-                var c = CultureInfo.CurrentUICulture;
-                while (!c.IsNeutralCulture && c.Parent != c && !c.Parent.Equals(CultureInfo.InvariantCulture)) c = c.Parent;
-                return Enum.TryParse(c.EnglishName, out SystemLanguage l) ? l : SystemLanguage.English;
-            }
-        }
+        // Korean when the current UI culture is, else English (the game tells only these apart).
+        public static SystemLanguage systemLanguage => CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ko" ? SystemLanguage.Korean : SystemLanguage.English;
         public static void OpenURL(string url) => Console.Out.WriteLine("OpenURL " + url);
     }
 
@@ -110,18 +96,14 @@ namespace UnityEngine
         public byte[] data => Array.Empty<byte>();
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : IDisposable
     {
         public WWW(string url, WWWForm form) { }
         public bool isDone => true;
         public string text => "";
-        public string error => null;
-        public override bool keepWaiting => !isDone;
         public void Dispose() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -65,17 +66,17 @@ namespace UnityEngine
             EngineHost.deltaTime = deltaTime;
             time += deltaTime;
             mouseWasHeld = mouseHeld; mouseHeld = mouseWanted;
-            var snap = components.ToArray();
-            foreach (var c in snap)
-                if (c is MonoBehaviour mb && !mb.started && !mb.destroyed && mb.awoken && mb.createdFrame < frame && mb.isActiveAndEnabled)
+            var snap = components.OfType<MonoBehaviour>().ToArray();
+            foreach (var mb in snap)
+                if (!mb.started && !mb.destroyed && mb.awoken && mb.createdFrame < frame && mb.isActiveAndEnabled)
                 {
                     mb.started = true;
                     if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e);
                 }
-            foreach (var c in snap)
-                if (c is MonoBehaviour mb && mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Update");
-            foreach (var c in snap)
-                if (c is MonoBehaviour mb && !mb.destroyed && mb.coroutines.Count > 0)
+            foreach (var mb in snap)
+                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Update");
+            foreach (var mb in snap)
+                if (!mb.destroyed && mb.coroutines.Count > 0)
                     foreach (var co in mb.coroutines.ToArray()) co.Tick();
             FlushDestroy();
         }
@@ -116,8 +117,8 @@ namespace UnityEngine
 
         static void SendAll(string name, params object[] args)
         {
-            foreach (var c in components.ToArray())
-                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, name, args);
+            foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
+                if (mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, name, args);
         }
 
         // The life-cycle method of that name: the most derived class's, else a base class's (private ones too).
@@ -178,11 +179,7 @@ namespace UnityEngine
         static void Deactivate(GameObject g)
         {
             foreach (var c in g.components.ToArray())
-                if (c is MonoBehaviour mb)
-                {
-                    mb.StopAllCoroutines();
-                    if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
-                }
+                if (c is MonoBehaviour mb) Disable(mb);
             foreach (var ch in g.transform.children.ToArray())
                 if (ch.gameObject.activeSelf) Deactivate(ch.gameObject);
         }
@@ -197,6 +194,13 @@ namespace UnityEngine
             if (b is not MonoBehaviour mb || !mb.gameObject.registered || !mb.gameObject.activeInHierarchy) return;
             if (mb.enabledValue) Wake(mb);
             else if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
+        }
+
+        // A component going inactive: its coroutines stop, then OnDisable if it had OnEnable.
+        static void Disable(MonoBehaviour mb)
+        {
+            mb.StopAllCoroutines();
+            if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
         }
 
         internal static void Destroy(Object obj, bool immediate)
@@ -242,8 +246,7 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour mb)
                 {
-                    mb.StopAllCoroutines();
-                    if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
+                    Disable(mb);
                     if (mb.awoken) Call(mb, "OnDestroy");
                 }
                 c.destroyed = true;

@@ -6,21 +6,13 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
-    public class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() => isActiveAndEnabled;
-    }
+    public class UIBehaviour : MonoBehaviour { }
 
     public class EventSystem : UIBehaviour { }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public Vector2 position, pressPosition, delta;
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
     }
 }

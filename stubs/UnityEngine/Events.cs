@@ -7,27 +7,20 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
-        internal List<Delegate> listeners = new List<Delegate>();
+        List<UnityAction> listeners = new List<UnityAction>();
 
-        public void RemoveAllListeners() => listeners.Clear();
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 
         // A clone for Instantiate: listeners on objects inside the cloned hierarchy point at their clones
         // (as Unity's inspector-set listeners do).
-        internal UnityEventBase CloneRemapped(Dictionary<Object, Object> map)
+        internal UnityEvent CloneRemapped(Dictionary<Object, Object> map)
         {
-            var e = (UnityEventBase)MemberwiseClone();
-            e.listeners = listeners.ConvertAll(d => d.Target is Object o && map.TryGetValue(o, out var c) ? Delegate.CreateDelegate(d.GetType(), c, d.Method) : d);
+            var e = (UnityEvent)MemberwiseClone();
+            e.listeners = listeners.ConvertAll(a => a.Target is Object o && map.TryGetValue(o, out var c) ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), c, a.Method) : a);
             return e;
         }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 }

@@ -26,23 +26,19 @@ namespace UnityEngine
             return ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => o is not null && !o.destroyed;
 
         public static void Destroy(Object obj, float t = 0f) => EngineHost.Destroy(obj, false);
         public static void DestroyImmediate(Object obj) => EngineHost.Destroy(obj, true);
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, position, rotation);
 
         // Clones the original's GameObject hierarchy (serialized fields copied, references inside it
         // remapped to the clones); the clone root is active and wakes.
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot)
         {
-            if (original is not GameObject && original is not Component) throw new ArgumentException("Instantiate: only GameObjects and Components are cloned here");
             GameObject srcRoot = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var pairs = new List<(Component src, Component dst)>();
@@ -50,7 +46,7 @@ namespace UnityEngine
             root.name = srcRoot.name + "(Clone)";
             root.activeSelfValue = true;
             foreach (var (src, dst) in pairs) CopyFields(src, dst, map);
-            if (parent != null) root.transform.SetParent(parent, worldStays);
+            if (parent != null) root.transform.SetParent(parent);
             if (pos.HasValue) { root.transform.position = pos.Value; root.transform.rotation = rot.Value; }
             EngineHost.RegisterTree(root);
             return map[original];
@@ -100,22 +96,16 @@ namespace UnityEngine
         static object CopyValue(Type t, object v, Dictionary<Object, Object> map)
         {
             if (typeof(Object).IsAssignableFrom(t)) return v is Object o && map.TryGetValue(o, out var c) ? c : v;
-            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType) return v;
+            if (t.IsValueType || t == typeof(string)) return v;
             if (v == null) return null;
-            if (v is Events.UnityEventBase e) return e.CloneRemapped(map);
-            if (t.IsArray && t.GetArrayRank() == 1)
+            if (v is Events.UnityEvent e) return e.CloneRemapped(map);
+            // An array or a List<>: its elements copied into a new one.
+            if (t.IsArray && t.GetArrayRank() == 1 || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
-                var a = (Array)v; var et = t.GetElementType();
-                var na = Array.CreateInstance(et, a.Length);
-                for (int i = 0; i < a.Length; i++) { var x = CopyValue(et, a.GetValue(i), map); if (x == Skip) return Skip; na.SetValue(x, i); }
-                return na;
-            }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var l = (IList)v; var et = t.GetGenericArguments()[0];
-                var nl = (IList)Activator.CreateInstance(t);
-                foreach (var item in l) { var x = CopyValue(et, item, map); if (x == Skip) return Skip; nl.Add(x); }
-                return nl;
+                var l = (IList)v; var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                var na = Array.CreateInstance(et, l.Count);
+                for (int i = 0; i < l.Count; i++) { var x = CopyValue(et, l[i], map); if (x == Skip) return Skip; na.SetValue(x, i); }
+                return t.IsArray ? na : Activator.CreateInstance(t, na);
             }
             if (t.IsDefined(typeof(SerializableAttribute)) && !t.IsGenericType && t.Namespace?.StartsWith("System") != true && t.GetConstructor(Type.EmptyTypes) != null)
             {

@@ -32,9 +32,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Transform transform => collider?.transform;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class LayerMask
@@ -42,7 +39,6 @@ namespace UnityEngine
         // The project's layers: Unity's built-in ones, then the game's own from 8.
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Live", "Object", "Nest" };
         public static int NameToLayer(string layerName) => layerName == "" ? -1 : Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -59,10 +55,10 @@ namespace UnityEngine
         {
             Collider2D best = null;
             foreach (var c in EngineHost.Components)
-                if (c is Collider2D col && col.enabled && !col.destroyed && col.gameObject.activeInHierarchy && (layerMask & (1 << col.gameObject.layer)) != 0
+                if (c is Collider2D col && col.isActiveAndEnabled && (layerMask & (1 << col.gameObject.layer)) != 0
                     && col.OverlapPoint(origin) && (best == null || col.transform.position.z <= best.transform.position.z))
                     best = col;
-            return new RaycastHit2D { collider = best, point = origin };
+            return new RaycastHit2D { collider = best };
         }
     }
 }

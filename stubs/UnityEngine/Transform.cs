@@ -38,7 +38,6 @@ namespace UnityEngine
         public Transform parent { get => parentValue; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public void SetAsLastSibling() { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Add(this); } }
 
         // A child by name, or a path "a/b/c" below this transform (inactive children included).
         public Transform Find(string n)

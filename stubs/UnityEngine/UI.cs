@@ -11,15 +11,13 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public Text() { color = new Color(0.19607843f, 0.19607843f, 0.19607843f); }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         float fill = 1f;
@@ -30,16 +28,15 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public Graphic targetGraphic;
-        public virtual bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable()) onClick.Invoke();
+            if (isActiveAndEnabled && interactable) onClick.Invoke();
         }
     }
 }
