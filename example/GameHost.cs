@@ -236,6 +236,8 @@ public static class GameHost
         if (name != null) return;
         foreach (GameObject g in EngineHost.GameObjects)
         {
+            O_Rain r = g.GetComponent<O_Rain>();
+            if (r != null) output.WriteLine("RAIN " + g.name + (!g.activeSelf ? " idle" : r.rainDropObject.activeSelf ? " splashing" : " falling") + " at " + Pos(r.transform.position));
             if (!g.activeInHierarchy) continue;
             P_Live l = g.GetComponent<P_Live>();
             if (l != null) output.WriteLine(l.liveType + " liveIndex " + l.liveIndex + " index " + l.index + " at " + Pos(l.transform.position) + " (" + l.GetType().Name + ")");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -166,8 +167,8 @@ public static class Scene
     }
 
     /// <summary>
-    /// The rain drop (a pooled drop, inactive until a spawner calls Init) and the fish that swims
-    /// inside the first river decoration.
+    /// The rain drop (a pooled drop, inactive until its manager calls Init), the rain manager and the
+    /// fish that swims inside the first river decoration.
     /// </summary>
     static void BuildWorldExtras(O_GameFlow tmpFlow, M_DataManager tmpData)
     {
@@ -183,6 +184,13 @@ public static class Scene
         tmpRain.rainSpriteObject = tmpRain.rainSprite.gameObject;
         tmpRain.rainSpriteObject.name = "rainSpriteObject";
         tmpRain.rainDropObject.AddComponent<RainDropActiveControl>();
+        // The splash clip's animation event hides the drop when the splash ends.
+        AnimationClip tmpSplash = new AnimationClip();
+        tmpSplash.AddEvent(new AnimationEvent { functionName = "AnimationFinish", time = 0.4f });
+        tmpRain.rainDropObject.AddComponent<Animation>().clip = tmpSplash;
+        GameObject tmpRainManagerGo = Inactive("RainManager", false);
+        tmpRainManagerGo.AddComponent<O_RainManager>().rainPool = new List<O_Rain> { tmpRain };
+        tmpRainManagerGo.SetActive(true);
 
         for (int i = 0; i < tmpData.objectInfo.Length; i++)
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using NorvelixLibrary.EnumList;
 using UnityEngine;
@@ -233,20 +234,25 @@ public class ScreenTests
     }
 
     [Fact]
-    public void RainDropFallsSplashesAndReturnsToPool()
+    public void RainDropsFallSplashOnTheBoardAndAreReused()
     {
         using Play tmpPlay = Play.Tutored();
         O_Rain tmpRain = EngineHost.GameObjects.First(g => g.name == "Rain").GetComponent<O_Rain>();
-        tmpRain.gameObject.SetActive(true);
-        tmpRain.Init(new Vector3(0f, 10f), Vector3.zero);
-        tmpPlay.Run("wait 0.3");
-        Assert.Equal(5f, tmpRain.transform.position.y, 0);
-        Assert.True(tmpRain.rainSpriteObject.activeSelf && !tmpRain.rainDropObject.activeSelf);
-        tmpPlay.Run("wait 0.35");
-        Assert.Equal(0f, tmpRain.transform.position.y);
-        Assert.True(!tmpRain.rainSpriteObject.activeSelf && tmpRain.rainDropObject.activeSelf);
-        tmpRain.rainDropObject.GetComponent<RainDropActiveControl>().AnimationFinish();
-        Assert.False(tmpRain.gameObject.activeSelf);
+        List<string> tmpStates = new List<string>();
+        float tmpTop = 0f;
+        // 10 s a frame at a time: a drop a second, each gone within 1.8 s.
+        for (int i = 0; i < 300; i++)
+        {
+            tmpPlay.Run("wait 0.0333");
+            string s = !tmpRain.gameObject.activeSelf ? null : tmpRain.rainDropObject.activeSelf ? "splash" : "fall";
+            if (s == "fall") tmpTop = System.Math.Max(tmpTop, tmpRain.transform.position.y);
+            if (s == "splash") Assert.InRange(tmpRain.transform.position.y, -10f, 10f);
+            if (s != null && (tmpStates.Count == 0 || tmpStates[^1] != s)) tmpStates.Add(s);
+        }
+        // From above the view (its top is at 11), splashed on the board, back in the pool, reused.
+        Assert.True(tmpTop > 11f);
+        Assert.Equal(new[] { "fall", "splash", "fall", "splash" }, tmpStates.Take(4));
+        Assert.Equal(2, EngineHost.GameObjects.Count(g => g.GetComponent<O_Rain>() != null));
     }
 
     [Fact]

@@ -122,7 +122,7 @@ namespace UnityEngine
         }
 
         // The life-cycle method of that name: the most derived class's, else a base class's (private ones too).
-        static object Call(MonoBehaviour mb, string name, params object[] args)
+        internal static object Call(MonoBehaviour mb, string name, params object[] args)
         {
             var key = (mb.GetType(), name);
             if (!methods.TryGetValue(key, out var m))
