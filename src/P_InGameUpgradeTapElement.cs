@@ -4,7 +4,7 @@ using NorvelixLibrary.EnumList;
 
 /// <summary>
 /// One upgrade row: the thumbnail, the info texts and the upgrade button, which is enabled by
-/// ButtonCoinActiveControl whenever coins or gems change.
+/// ButtonCoinActiveControl whenever coins or gems change; the texts follow placed decorations.
 /// </summary>
 public class P_InGameUpgradeTapElement : MonoBehaviour
 {
@@ -39,6 +39,8 @@ public class P_InGameUpgradeTapElement : MonoBehaviour
     {
         M_EventManager.Instance.AddListener(EVENT_TYPE.AFTER_GAIN_COIN, OnEvent);
         M_EventManager.Instance.AddListener(EVENT_TYPE.AFTER_GAIN_GEM, OnEvent);
+        M_EventManager.Instance.AddListener(EVENT_TYPE.ACTIVE_OBJECT, OnEvent);
+        M_EventManager.Instance.AddListener(EVENT_TYPE.INACTIVE_OBJECT, OnEvent);
     }
 
     public void OnEvent(EVENT_TYPE eventType, Component sender, object param = null)
@@ -47,6 +49,9 @@ public class P_InGameUpgradeTapElement : MonoBehaviour
         {
             case EVENT_TYPE.AFTER_GAIN_COIN: OnAfterGainCoin(); break;
             case EVENT_TYPE.AFTER_GAIN_GEM: OnAfterGainGem(); break;
+            // A decoration placed or removed changes the happy-object bonus the row shows.
+            case EVENT_TYPE.ACTIVE_OBJECT:
+            case EVENT_TYPE.INACTIVE_OBJECT: UpdateInfo(); break;
         }
     }
 

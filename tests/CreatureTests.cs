@@ -79,7 +79,13 @@ public class CreatureTests
         // Full board: neither the button nor auto-create (on) adds one.
         using Play tmpFull = Board(1, Enumerable.Repeat(0, VarList.GetMaxAnimalCount()).ToArray());
         Assert.Equal("10/10", tmpFull.Text("Canvas/AnimalCount/liveCountText"));
-        tmpFull.Run("click Canvas/CreateButton", "wait 31");
+        // The refusal flashes the animal count, not the fish count.
+        Text[] tmpCounts = EngineHost.GameObjects.Select(g => g.GetComponent<UI_InGameUILiveCount>()).Where(x => x != null).OrderBy(x => x.liveType).Select(x => x.liveCountText).ToArray();
+        tmpFull.Run("click Canvas/CreateButton");
+        Assert.Equal(Color.red, tmpCounts[0].color);
+        Assert.NotEqual(Color.red, tmpCounts[1].color);
+        tmpFull.Run("wait 31");
+        Assert.NotEqual(Color.red, tmpCounts[0].color);
         Assert.Equal(10, Animals.Count);
         Assert.Equal("5/5", tmpFull.Text(Charges));
     }

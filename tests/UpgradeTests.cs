@@ -70,6 +70,23 @@ public class UpgradeTests
     }
 
     [Fact]
+    public void CreatureRowFollowsPlacedAndRemovedLikedDecorations()
+    {
+        Play tmpFirst = Play.Tutored();
+        Data.OnUpdateNowObjectCount(0);
+        using Play tmpPlay = tmpFirst.Restart();
+        tmpPlay.Run("wait 8", "click Canvas/CreateButton", "wait 1", "click Canvas/BottomBar/UpgradeTab");
+        Assert.Equal("+0%", tmpPlay.Text(Rabbit + "/elementListBonusText"));
+        tmpPlay.Run("click Canvas/EditButton", "wait 1", "click Canvas/EditPanel/EditLivePanel/0", "wait 1");
+        Assert.Equal("+10%", tmpPlay.Text(Rabbit + "/elementListBonusText"));
+        Assert.Equal("5.5", tmpPlay.Text(Rabbit + "/elementListHeartText"));
+        // Touching the board closes the panel; opening it again shows the row as it is.
+        tmpPlay.Run("tap 0 0", "click Canvas/RemoveObjectButton", "wait 1", "click Canvas/BottomBar/UpgradeTab");
+        Assert.Equal("+0%", tmpPlay.Text(Rabbit + "/elementListBonusText"));
+        Assert.Equal("5", tmpPlay.Text(Rabbit + "/elementListHeartText"));
+    }
+
+    [Fact]
     public void SpecialUpgradeTakesGemsAtTheRiseTableStep()
     {
         Play tmpFirst = Play.Tutored();
