@@ -120,7 +120,7 @@ public class O_GameFlow : MonoBehaviour {
 		M_DataManager tmpData = M_DataManager.Instance;
 		Vector3 tmpPos = param.createPos;
 		if (!param.isSetPos) {
-			tmpPos = new Vector3(Random.Range(cameraTopLeft.position.x, cameraBottomRight.position.x), Random.Range(cameraBottomRight.position.y, cameraTopLeft.position.y), 0f);
+			tmpPos = GetRandomBoardPos();
 		}
 		tmpPos.z = 0f;
 
@@ -168,6 +168,13 @@ public class O_GameFlow : MonoBehaviour {
 
 	public bool IsInBoard(Vector3 tmpPos) {
 		return tmpPos.x >= cameraTopLeft.position.x && tmpPos.x <= cameraBottomRight.position.x && tmpPos.y <= cameraTopLeft.position.y && tmpPos.y >= cameraBottomRight.position.y;
+	}
+
+	/// <summary>
+	/// A random point on the board, inside the camera corners.
+	/// </summary>
+	public Vector3 GetRandomBoardPos() {
+		return new Vector3(Random.Range(cameraTopLeft.position.x, cameraBottomRight.position.x), Random.Range(cameraBottomRight.position.y, cameraTopLeft.position.y), 0f);
 	}
 
 	/// <summary>

@@ -24,8 +24,7 @@ public class O_RainManager : MonoBehaviour {
 			rainPool.Add(tmpRain);
 		}
 		tmpRain.gameObject.SetActive(true);
-		Transform tmpTopLeft = O_GameFlow.Instance.cameraTopLeft, tmpBottomRight = O_GameFlow.Instance.cameraBottomRight;
-		Vector3 tmpFinish = new Vector3(Random.Range(tmpTopLeft.position.x, tmpBottomRight.position.x), Random.Range(tmpBottomRight.position.y, tmpTopLeft.position.y), 0f);
+		Vector3 tmpFinish = O_GameFlow.Instance.GetRandomBoardPos();
 		Vector3 tmpCreate = new Vector3(tmpFinish.x, Camera.main.ViewportToWorldPoint(new Vector3(0f, 1.1f, 0f)).y, 0f);
 		tmpRain.Init(tmpCreate, tmpFinish);
 	}
