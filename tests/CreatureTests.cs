@@ -107,15 +107,16 @@ public class CreatureTests
     public void CreaturesPayHeartsAndRateFollowsBoard()
     {
         using Play tmpPlay = Board(0, 0, 0);
-        tmpPlay.Run("wait 10.2");
-        float tmpPay = VarList.GetCreateCoin(LiveType.ANIMAL, 0, 1);
-        Assert.Equal((4 * tmpPay).ToString(), tmpPlay.Text(Coin));
-        Assert.Equal((2 * tmpPay / 5).ToString(), tmpPlay.Text(PerSecond));
-        Assert.Equal((4 * tmpPay).ToString(), Data.dbUser.nowCoin.ToString());
+        tmpPlay.Run("wait 0.1");
+        Assert.Equal((2 * VarList.GetCreateCoin(LiveType.ANIMAL, 0, 1) / 5).ToString(), tmpPlay.Text(PerSecond));
 
-        // Two leave, one of the next kind comes.
+        // Two leave, one of the next kind comes; merged at once, before they wander under the golden fruit.
         tmpPlay.Run("drag " + At(Animals[1].transform.position) + " " + At(Animals[0].transform.position), "wait 0.1");
-        Assert.Equal((VarList.GetCreateCoin(LiveType.ANIMAL, 1, 1) / 5).ToString(), tmpPlay.Text(PerSecond));
+        float tmpPay = VarList.GetCreateCoin(LiveType.ANIMAL, 1, 1);
+        Assert.Equal((tmpPay / 5).ToString(), tmpPlay.Text(PerSecond));
+        tmpPlay.Run("wait 10.2");
+        Assert.Equal((2 * tmpPay).ToString(), tmpPlay.Text(Coin));
+        Assert.Equal((2 * tmpPay).ToString(), Data.dbUser.nowCoin.ToString());
     }
 
     [Fact]
