@@ -230,7 +230,7 @@ public static class GameHost
         {
             foreach (Text t in r.GetComponentsInChildren<Text>())
             {
-                if (t.enabled && t.color.a > 0f && IsShown(t.gameObject)) output.WriteLine(Path(t.transform) + ": " + t.text);
+                if (t.enabled && t.color.a > 0f && IsShown(t.gameObject)) output.WriteLine(Path(t.transform) + ": " + t.text + (t.color.Equals(Color.red) ? " (red)" : ""));
             }
         }
         if (name != null) return;

@@ -69,23 +69,21 @@ public class CreatureTests
         using (Play tmpPlay = Manual())
         {
             tmpPlay.Run("click Canvas/CreateButton");
-            Text tmpText = EngineHost.GameObjects.Select(g => g.GetComponent<UI_InGameCreateButton>()).First(x => x != null).createButtonText;
-            Assert.Equal(Color.red, tmpText.color);
+            Assert.Equal("0/5 (red)", tmpPlay.Text(Charges));
             Assert.Empty(Animals);
             Assert.Equal("No creations left", tmpPlay.Text("Canvas/InteractionText"));
             tmpPlay.Run("wait 0.5");
-            Assert.NotEqual(Color.red, tmpText.color);
+            Assert.Equal("0/5", tmpPlay.Text(Charges));
         }
         // Full board: neither the button nor auto-create (on) adds one.
         using Play tmpFull = Board(1, Enumerable.Repeat(0, VarList.GetMaxAnimalCount()).ToArray());
         Assert.Equal("10/10", tmpFull.Text("Canvas/AnimalCount/liveCountText"));
         // The refusal flashes the animal count, not the fish count.
-        Text[] tmpCounts = EngineHost.GameObjects.Select(g => g.GetComponent<UI_InGameUILiveCount>()).Where(x => x != null).OrderBy(x => x.liveType).Select(x => x.liveCountText).ToArray();
         tmpFull.Run("click Canvas/CreateButton");
-        Assert.Equal(Color.red, tmpCounts[0].color);
-        Assert.NotEqual(Color.red, tmpCounts[1].color);
+        Assert.Equal("10/10 (red)", tmpFull.Text("Canvas/AnimalCount/liveCountText"));
+        Assert.Equal("0/3", tmpFull.Text("Canvas/FishCount/liveCountText"));
         tmpFull.Run("wait 31");
-        Assert.NotEqual(Color.red, tmpCounts[0].color);
+        Assert.Equal("10/10", tmpFull.Text("Canvas/AnimalCount/liveCountText"));
         Assert.Equal(10, Animals.Count);
         Assert.Equal("5/5", tmpFull.Text(Charges));
     }
