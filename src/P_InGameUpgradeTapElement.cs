@@ -20,6 +20,8 @@ public class P_InGameUpgradeTapElement : MonoBehaviour
     public virtual void Start()
     {
         InitEventListener();
+        // Init wrote the texts when the row was made; a decoration may have changed since.
+        UpdateInfo();
         OnAfterGainCoin();
     }
 

@@ -75,9 +75,9 @@ public class UpgradeTests
         Play tmpFirst = Play.Tutored();
         Data.OnUpdateNowObjectCount(0);
         using Play tmpPlay = tmpFirst.Restart();
-        tmpPlay.Run("wait 8", "click Canvas/CreateButton", "wait 1", "click Canvas/BottomBar/UpgradeTab");
-        Assert.Equal("+0%", tmpPlay.Text(Rabbit + "/elementListBonusText"));
-        tmpPlay.Run("click Canvas/EditButton", "wait 1", "click Canvas/EditPanel/EditLivePanel/0", "wait 1");
+        // Placed before the upgrade panel is first opened, so the row starts after the placing.
+        tmpPlay.Run("wait 8", "click Canvas/CreateButton", "wait 1", "click Canvas/EditButton", "wait 1", "click Canvas/EditPanel/EditLivePanel/0", "wait 1");
+        tmpPlay.Run("click Canvas/BottomBar/UpgradeTab", "wait 0.1");
         Assert.Equal("+10%", tmpPlay.Text(Rabbit + "/elementListBonusText"));
         Assert.Equal("5.5", tmpPlay.Text(Rabbit + "/elementListHeartText"));
         // Touching the board closes the panel; opening it again shows the row as it is.
