@@ -256,8 +256,9 @@ public class O_FishEgg : P_Live
         spriteRenderer.DOKill();
         spriteRenderer.DOColor(VarList.inRiverColor, 1f);
 
-        // Child 3 is reset to the origin before the endless bob starts, so bobs from repeated
-        // calls do not stack offsets.
+        // Child 3's earlier bob is killed and it is reset to the origin before the endless bob
+        // starts, so bobs from repeated calls or a reused egg do not stack.
+        transform.GetChild(3).DOKill();
         transform.GetChild(3).localPosition = Vector3.zero;
         transform.GetChild(3).DOLocalMoveY(0.3f, Random.Range(1f, 2f)).SetLoops(-1, LoopType.Yoyo);
     }

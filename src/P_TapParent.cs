@@ -64,11 +64,8 @@ public class P_TapParent : MonoBehaviour {
 			nowActiveIndex = param;
 		}
 
-		// The clicked button itself is skipped here.
 		foreach (P_TapButton x in tapButtons) {
-			if (x.tapButtonIndex != param) {
-				x.OnTapClick(param);
-			}
+			x.OnTapClick(param);
 		}
 	}
 		

@@ -129,6 +129,8 @@ public class UI_QuizPanel : MonoBehaviour
     public void ClickReward()
     {
         M_SoundManager.Instance.gain.Play();
+        // Locked at once, so a second tap before RewardCor redraws the panel pays nothing.
+        rewardButton.interactable = false;
         StartCoroutine(RewardCor());
     }
 
