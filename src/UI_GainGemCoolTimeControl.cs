@@ -92,7 +92,7 @@ public class UI_GainGemCoolTimeControl : MonoBehaviour {
 
 	public IEnumerator Cor() {
 		// Fill = remaining / cooldown. With a 600 s cooldown and 150 s left, fill is 0.25.
-		float tmp = 1f / (float)VarList.gainGemCooltime;
+		float tmp = 1f / VarList.gainGemCooltime;
 
 		float tmpTime = (float)(M_DataManager.Instance.dbUser.gainGemFinshTime - UnbiasedTime.Instance.Now()).TotalSeconds;
 

@@ -95,7 +95,7 @@ public class UI_InGameBuyTapElement : MonoBehaviour
 		{
 			BigInteger tmp = dataManager.dbUser.nowCoin;
 			// Hearts are held as a BigInteger and compared as one; gems are a plain int.
-			if(tmp < (BigInteger)VarList.GetBuyRequireCoin(objectIndex))
+			if(tmp < VarList.GetBuyRequireCoin(objectIndex))
 			{
 				elementListButton.interactable = false;
 			}
@@ -160,7 +160,6 @@ public class UI_InGameBuyTapElement : MonoBehaviour
 		if(dataManager.effectLiveIndexFollowObjectIndex.ContainsKey(objectIndex) && isBuyUsingHeart)
 		{
 			LiveTypeAndLiveIndex tmp = dataManager.effectLiveIndexFollowObjectIndex[objectIndex];
-			J_LiveInfo tmpJ = dataManager.liveInfo[tmp.liveType][tmp.liveIndex];
 			string tmpString = string.Empty;
 			
 			if(tmp.liveType == LiveType.ANIMAL)

@@ -200,7 +200,6 @@ public class UI_InGameCreateBuffElement : MonoBehaviour
 
 	public IEnumerator Cor()
 	{
-		bool isFirst = true;
 		// The fill is remaining seconds divided by the full cooldown: 30s left of 120s gives 0.25.
 		float tmp = 1.0f / VarList.createBuffCooltime[createIndex - 1];
 		float tmpTime = 0;
@@ -234,7 +233,6 @@ public class UI_InGameCreateBuffElement : MonoBehaviour
 		{
 			if(tmpTime > 0)
 			{
-				isFirst = false;
 				elementListImage.fillAmount = tmpTime * tmp;
 				tmpTime -= Time.deltaTime;
 				yield return null;

@@ -23,8 +23,6 @@ public class UI_InGameUIEggClickElement : MonoBehaviour {
         // in the recipe arrays.
         J_MixRecipe tmpRecipe = M_DataManager.Instance.mixRecipeInfo[param.liveIndex];
 
-        bool isCanCreateLive = true;
-
         // The loop runs over the UI slots, so each recipe array needs at least as many entries as
         // there are slots.
         for(int i = 0; i < nestElementPartsImage.Length; ++i){
@@ -44,11 +42,9 @@ public class UI_InGameUIEggClickElement : MonoBehaviour {
             if(tmpCount >= tmpRecipe.resourceRequireCount[i]){
                 nestElementPartsImage[i].color = Color.white;
                 nestElementCountText[i].color = Color.white;
-                isCanCreateLive = isCanCreateLive && true;
             } else {
                 nestElementPartsImage[i].color = Color.gray;
                 nestElementCountText[i].color = Color.red;
-                isCanCreateLive = false;
             }
             nestElementCountText[i].text = tmpCount + "/" + tmpRecipe.resourceRequireCount[i];
         }

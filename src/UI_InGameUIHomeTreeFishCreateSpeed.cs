@@ -29,8 +29,8 @@ public class UI_InGameUIHomeTreeFishCreateSpeed : P_InGameUpgradeTapElement
         int fishCreateSpeedRequireHomeTreeLevel = homeTreeInfo.fishCreateSpeedRequireHomeTreeLevel [M_DataManager.Instance.dbUser.nowHomeTreeLevel - 1];
         if(fishCreateSpeedLevel < homeTreeInfo.fishCreateSpeedRequireHomeTreeLevel[homeTreeInfo.fishCreateSpeedRequireHomeTreeLevel.Length-1])
         {
-            // The coin cost is cast to BigInteger to compare against the unbounded coin balance.
-            if (nowCoin < (BigInteger)VarList.GetFishCreateSpeedUpgradeRequireCoin() || fishCreateSpeedLevel >= fishCreateSpeedRequireHomeTreeLevel)
+            // The coin cost is compared as a BigInteger against the unbounded coin balance.
+            if (nowCoin < VarList.GetFishCreateSpeedUpgradeRequireCoin() || fishCreateSpeedLevel >= fishCreateSpeedRequireHomeTreeLevel)
                 elementListButton.interactable = false;
             else
                 elementListButton.interactable = true;

@@ -29,7 +29,7 @@ public class UI_InGameUIHomeTreeGaugeSpeedCount : P_InGameUpgradeTapElement
         if(gaugeSpeedLevel < homeTreeInfo.gaugeSpeedRequireHomeTreeLevel[homeTreeInfo.gaugeSpeedRequireHomeTreeLevel.Length-1])
         {
             // Disabled when coins are short or this tree level's cap has been reached.
-            if (nowCoin < (BigInteger)VarList.GetGaugeSpeedUpgradeRequireCoin() || gaugeSpeedLevel >= gaugeSpeedRequireHomeTreeLevel)
+            if (nowCoin < VarList.GetGaugeSpeedUpgradeRequireCoin() || gaugeSpeedLevel >= gaugeSpeedRequireHomeTreeLevel)
                 elementListButton.interactable = false;
             else
                 elementListButton.interactable = true;

@@ -29,7 +29,7 @@ public class UI_InGameUIHomeTreeMaxAnimalCount : P_InGameUpgradeTapElement
         if(maxAnimalCountLevel < homeTreeInfo.maxAnimalCountRequireHomeTreeLevel[homeTreeInfo.maxAnimalCountRequireHomeTreeLevel.Length-1])
         {
             // Disabled when coins are short or this tree level's cap has been reached.
-            if (nowCoin < (BigInteger)VarList.GetMaxAnimalCountUpgradeRequireCoin() || maxAnimalCountLevel >= maxAnimalCountRequireHomeTreeLevel)
+            if (nowCoin < VarList.GetMaxAnimalCountUpgradeRequireCoin() || maxAnimalCountLevel >= maxAnimalCountRequireHomeTreeLevel)
                 elementListButton.interactable = false;
             else
                 elementListButton.interactable = true;

@@ -29,7 +29,7 @@ public class UI_InGameUIHomeTreeMaxCreateCount : P_InGameUpgradeTapElement
         if(maxCreateCountLevel < homeTreeInfo.maxCreateCountRequireHomeTreeLevel[homeTreeInfo.maxCreateCountRequireHomeTreeLevel.Length-1])
         {
             // Disabled when coins are short or this tree level's cap has been reached.
-            if (nowCoin < (BigInteger)VarList.GetMaxCreateCountUpgradeRequireCoin() || maxCreateCountLevel >= maxCreateCountRequireHomeTreeLevel)
+            if (nowCoin < VarList.GetMaxCreateCountUpgradeRequireCoin() || maxCreateCountLevel >= maxCreateCountRequireHomeTreeLevel)
                 elementListButton.interactable = false;
             else
                 elementListButton.interactable = true;

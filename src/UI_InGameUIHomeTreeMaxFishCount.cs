@@ -29,7 +29,7 @@ public class UI_InGameUIHomeTreeMaxFishCount : P_InGameUpgradeTapElement
         if(maxFishCountLevel < homeTreeInfo.maxFishCountRequireHomeTreeLevel[homeTreeInfo.maxFishCountRequireHomeTreeLevel.Length-1])
         {
             // Disabled when coins are short or this tree level's cap has been reached.
-            if (nowCoin < (BigInteger)VarList.GetMaxFishCountUpgradeRequireCoin() || maxFishCountLevel >= maxFishCountRequireHomeTreeLevel)
+            if (nowCoin < VarList.GetMaxFishCountUpgradeRequireCoin() || maxFishCountLevel >= maxFishCountRequireHomeTreeLevel)
                 elementListButton.interactable = false;
             else
                 elementListButton.interactable = true;

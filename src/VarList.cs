@@ -18,11 +18,11 @@ public static class VarList
     {
         if (tmpLevel >= 15)
         {
-            return 80;
+            return cameraSizeLevel15;
         }
         else
         {
-            return 11 + (tmpLevel - 1) * 3;
+            return cameraSizeLevel1 + (tmpLevel - 1) * 3;
         }
     }
 
@@ -403,9 +403,9 @@ public static class VarList
 
         for (int i = 0; i < tmpObjCount; i++)
         {
-            // Object types 0 and RIVER rise by 20% per owned copy, and STRUCTURE and PLANT by 30%.
+            // Object types LIVE and RIVER rise by 20% per owned copy, and STRUCTURE and PLANT by 30%.
             // Any other type stops the loop and keeps the current price.
-            if ((int)M_DataManager.Instance.objectInfo[tmpObjectIndex].objectType == 0 ||
+            if (M_DataManager.Instance.objectInfo[tmpObjectIndex].objectType == ObjectType.LIVE ||
                 M_DataManager.Instance.objectInfo[tmpObjectIndex].objectType == ObjectType.RIVER)
             {
                 tmpRate = riseRateBuyRequireCoinType_0_3;
