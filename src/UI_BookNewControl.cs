@@ -39,9 +39,9 @@ public class UI_BookNewControl : MonoBehaviour {
 		// newImageTypeOrder[i] drives bookTypeNewImage[i], so the image array must be at least as
 		// long.
 		for (int i = 0; i < newImageTypeOrder.Length; i++) {
-			bool tmpIsExistShoulShow = M_DataManager.Instance.GetExistShouldShowNewType(newImageTypeOrder[i]);
-			bookTypeNewImage[i].SetActive(tmpIsExistShoulShow);
-			if (tmpIsExistShoulShow == true) {
+			bool tmpIsExistShouldShow = M_DataManager.Instance.GetExistShouldShowNewType(newImageTypeOrder[i]);
+			bookTypeNewImage[i].SetActive(tmpIsExistShouldShow);
+			if (tmpIsExistShouldShow == true) {
 				isExist = true;
 			}
 		}

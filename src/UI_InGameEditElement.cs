@@ -39,7 +39,7 @@ public class UI_InGameEditElement : MonoBehaviour
     }
 
     /* 편집관련 */
-    public void Init(Sprite tmpImage, int tmpobjectIndex)
+    public void Init(Sprite tmpImage, int tmpObjectIndex)
     {
         // Scales the longer side to the thumbnail size and keeps the aspect ratio; a 200x100
         // sprite at size 100 becomes 100x50.
@@ -51,7 +51,7 @@ public class UI_InGameEditElement : MonoBehaviour
         {
             editElementImage.rectTransform.sizeDelta = new Vector2(VarList.editThumbnailSize, (VarList.editThumbnailSize * tmpImage.textureRect.height) / tmpImage.textureRect.width);
         }
-        objectIndex = tmpobjectIndex;
+        objectIndex = tmpObjectIndex;
         editElementImage.sprite = tmpImage;
         UpdateInfo();
     }

@@ -21,8 +21,7 @@ public class UI_InGameUIHomeTreeAutoCreateCount : P_InGameUpgradeTapElement
 
     override public void ButtonCoinActiveControl()
     {
-        // Despite its name, this holds the gem balance.
-        int playerLevel = M_DataManager.Instance.dbUser.nowGem;
+        int nowGem = M_DataManager.Instance.dbUser.nowGem;
         int autoCreateLevel = M_DataManager.Instance.dbUser.nowHomeTreeAutoCreateLevel;
         J_HomeTreeInfo homeTreeInfo = M_DataManager.Instance.homeTreeInfo;
         // Indexed by home-tree level minus one, so the home-tree level must be at least 1 and no
@@ -33,7 +32,7 @@ public class UI_InGameUIHomeTreeAutoCreateCount : P_InGameUpgradeTapElement
         if(autoCreateLevel < homeTreeInfo.autoCreateRequireHomeTreeLevel[homeTreeInfo.autoCreateRequireHomeTreeLevel.Length-1])
         {
             // Disabled when gems are short or the current tree level's cap has been reached.
-            if (playerLevel < VarList.GetAutoCreateUpgradeRequireGem() || autoCreateLevel >= autoCreateRequireHomeTreeLevel)
+            if (nowGem < VarList.GetAutoCreateUpgradeRequireGem() || autoCreateLevel >= autoCreateRequireHomeTreeLevel)
                 elementListButton.interactable = false;
             else
                 elementListButton.interactable = true;

@@ -21,8 +21,7 @@ public class UI_InGameUIHomeTreeAutoMergeCount : P_InGameUpgradeTapElement
 
     override public void ButtonCoinActiveControl()
     {
-        // Despite its name, this holds the gem balance.
-        int playerLevel = M_DataManager.Instance.dbUser.nowGem;
+        int nowGem = M_DataManager.Instance.dbUser.nowGem;
         int autoMergeLevel = M_DataManager.Instance.dbUser.nowHomeTreeAutoMergeLevel;
         J_HomeTreeInfo homeTreeInfo = M_DataManager.Instance.homeTreeInfo;
         // Indexed by home-tree level minus one, so the home-tree level must be at least 1 and no
@@ -31,7 +30,7 @@ public class UI_InGameUIHomeTreeAutoMergeCount : P_InGameUpgradeTapElement
         // The last table entry is the absolute cap for this upgrade.
         if(autoMergeLevel < homeTreeInfo.autoMergeRequireHomeTreeLevel[homeTreeInfo.autoMergeRequireHomeTreeLevel.Length-1])
         {
-            if (playerLevel < VarList.GetAutoMergeUpgradeRequireGem() || autoMergeLevel >= autoMergeRequireHomeTreeLevel)
+            if (nowGem < VarList.GetAutoMergeUpgradeRequireGem() || autoMergeLevel >= autoMergeRequireHomeTreeLevel)
                 elementListButton.interactable = false;
             else
                 elementListButton.interactable = true;
