@@ -25,7 +25,7 @@ public class CreatureTests
         return tmpPlay;
     }
 
-    // A save made for a job: these animals on the board, the given charges, auto-merge off.
+    // A save made for a test: these animals on the board, the given charges, auto-merge off.
     static Play Board(int tmpCharges, params int[] tmpLiveIndex)
     {
         Play tmpPlay = Play.Tutored();

@@ -16,7 +16,7 @@ public class UpgradeTests
     static System.Collections.Generic.List<string> Lines(string tmpText, string tmpWhat) => tmpText.Split('\n').Where(l => l.Contains(tmpWhat)).ToList();
     static bool Refused(Play tmpPlay, string tmpPath) => tmpPlay.Run("click " + tmpPath).Contains("refused");
 
-    /// <summary>A save made for a job: hearts, gems, the home-tree level and all seven upgrades at one level.</summary>
+    /// <summary>A save made for a test: hearts, gems, the home-tree level and all seven upgrades at one level.</summary>
     static Play Saved(string tmpCoin, int tmpGem, int tmpTreeLevel, int tmpLevel)
     {
         Play tmpPlay = Play.Tutored();
